@@ -341,6 +341,17 @@ namespace IETPUpdate
 					}
 				}
 
+				// aggiorno le installazioni
+				foreach (DataRow row in data.Tables["Installations"].Rows)
+				{
+                    using (OleDbCommand oleDbCommand2 = new OleDbCommand("INSERT INTO Installations (installation, description) VALUES (?, ?)", connectionOleDb))
+					{
+						oleDbCommand2.Parameters.AddWithValue("@installation", row["installation"]);
+						oleDbCommand2.Parameters.AddWithValue("@description", row["description"]);
+						oleDbCommand2.ExecuteNonQuery();
+					}
+				}
+
 				// aggiorno le pubblicazioni
 				if (deletePubblications)
 				{
