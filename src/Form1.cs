@@ -646,9 +646,9 @@ namespace IETPUpdate
 							
 							if (!reader.IsDBNull(2))
 							{
-								// When parsing fails the out value becomes DateTime.MinValue, not
-								// today. A NULL field keeps today's date. Parsing uses the current
-								// culture, so under it-IT "05/03/2012" is rewritten as
+								// When parsing fails the out value becomes DateTime.MinValue and the
+								// date is left as it is. A NULL field keeps today's date. Parsing uses
+								// the current culture, so under it-IT "05/03/2012" is rewritten as
 								// "2012-03-05".
 								DateTime.TryParse(reader.GetString(2), out dataOld);
 							}
@@ -670,7 +670,7 @@ namespace IETPUpdate
 							}
 
 							// controllo e aggiorno le date delle WQT Ibrido e Mike per la pubblicazione AER(EXP).1H-HH-101A-51
-							if (informationsetName == "AER(EXP).1H-HH-101A-51 CROSS SERVICING GUIDE")
+							if (informationsetName == "AER(EXP).1H-HH-101A-51 CROSS SERVICING GUIDE" && dataOld != DateTime.MinValue)
 							{
                                 using (OleDbCommand oleDbCommand2 = new OleDbCommand("UPDATE IETP SET data=? WHERE file=?", connectionOleDb))
                                 {

@@ -160,7 +160,8 @@ namespace IETPUpdate.Tests
 		[Fact]
 		public void CrossServicingGuideDatesAreRewritten()
 		{
-			string folder = Folder();
+			// A date that does not parse is left as it is.
+			string folder = Folder("", "INSERT INTO IETP ([index], informationset, file, data) VALUES (5, 'AER(EXP).1H-HH-101A-51 CROSS SERVICING GUIDE', 'DMC-H.xml', 'da definire');");
 			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
 			try
@@ -172,7 +173,7 @@ namespace IETPUpdate.Tests
 				Thread.CurrentThread.CurrentCulture = culture;
 			}
 
-			Assert.Equal("DMC-F.xml|2012-03-05\nDMC-G.xml|" + DateTime.Today.ToString("yyyy-MM-dd"), Data(folder, "SELECT file, data FROM IETP WHERE informationset='AER(EXP).1H-HH-101A-51 CROSS SERVICING GUIDE' ORDER BY file;"));
+			Assert.Equal("DMC-F.xml|2012-03-05\nDMC-G.xml|" + DateTime.Today.ToString("yyyy-MM-dd") + "\nDMC-H.xml|da definire", Data(folder, "SELECT file, data FROM IETP WHERE informationset='AER(EXP).1H-HH-101A-51 CROSS SERVICING GUIDE' ORDER BY file;"));
 		}
 
 		[Fact]
