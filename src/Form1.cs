@@ -50,7 +50,7 @@ namespace IETPUpdate
 			{
 			// Both databases are resolved against the current directory, not the executable's
 			// folder, so the tool must be started from the folder that holds them.
-			using (OleDbConnection connectionOleDb = new OleDbConnection(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Jet OLEDB:Database Password=YOUR_DB_PASSWORD", (Path.Combine(Directory.GetCurrentDirectory(), "update.mdb")))))
+			using (OleDbConnection connectionOleDb = new OleDbConnection(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Jet OLEDB:Database Password=YOUR_DB_PASSWORD", Path.Combine(Directory.GetCurrentDirectory(), "update.mdb"))))
 			{
 				connectionOleDb.Open();
 			
@@ -115,7 +115,7 @@ namespace IETPUpdate
 				
 			// Every later step runs on this single connection without a transaction, so an
 			// exception part way leaves the earlier changes committed.
-			using (OleDbConnection connectionOleDb = new OleDbConnection(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Jet OLEDB:Database Password=YOUR_DB_PASSWORD", (Path.Combine(Directory.GetCurrentDirectory(), "data.mdb")))))
+			using (OleDbConnection connectionOleDb = new OleDbConnection(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Jet OLEDB:Database Password=YOUR_DB_PASSWORD", Path.Combine(Directory.GetCurrentDirectory(), "data.mdb"))))
 			{
 				connectionOleDb.Open();
 				
