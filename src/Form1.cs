@@ -622,7 +622,7 @@ namespace IETPUpdate
 				}
 				
 				// aggiorno WQT
-				string informationset = (string)data.Tables["Version"].Rows[0]["ietp"];
+				string ietp = (string)data.Tables["Version"].Rows[0]["ietp"];
                 using (OleDbCommand oleDbCommand = new OleDbCommand("SELECT informationset, file, data, qa FROM IETP", connectionOleDb))
 				{
 					using (OleDbDataReader reader = oleDbCommand.ExecuteReader())
@@ -659,7 +659,7 @@ namespace IETPUpdate
 							}
 							
 							// controllo e aggiorno i dati di verifica
-							if (informationset == "AER(EXP).HH-101A-SE-01" && qa == "unverified")
+							if (ietp == "AER(EXP).HH-101A-SE-01" && qa == "unverified")
 							{
                                 using (OleDbCommand oleDbCommand2 = new OleDbCommand("UPDATE IETP SET qa=? WHERE file=?", connectionOleDb))
                                 {
